@@ -9,7 +9,7 @@ using System;
 /// PROMOTION_LOADED.
 /// </summary>
 public class PromotionHttp : MonoBehaviour {
-	private static string url = "https://api.promo.example/ads/data/crossads.json";
+	private static string url = Environment.GetEnvironmentVariable("PROMOTION_URL") ?? "https://api.promo.example/ads/data/crossads.json";
 
 	public static PromotionHttp instance;
 
