@@ -25,7 +25,7 @@ namespace Host
 
                 // Mass and gravity make a flight of about a second from a swipe of moderate length.
                 bottle = Make("bottle", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Bottle));
-                bottle.GetComponent<Rigidbody2D>().mass = 0.0003f;
+                bottle.GetComponent<Rigidbody2D>().mass = 0.00025f;
                 GameObject star = Make("star", bottle.transform, typeof(SpriteRenderer), typeof(ParticleSystem), typeof(ParticalSystemUnscaledTime));
                 star.GetComponent<SpriteRenderer>().sprite = SpriteOf("star", 40, 40);
                 star.GetComponent<ParticalSystemUnscaledTime>().autoDestroy = false;

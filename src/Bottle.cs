@@ -122,9 +122,9 @@ public class Bottle : MonoBehaviour {
                 direction *= 0.175f / force;
             }
 
-            // Modes ordered before TIME_LIMIT get the full throw and the scripted flip; FREE_STYLE
+            // Modes ordered before FREE_STYLE get the full throw and the scripted flip; FREE_STYLE
             // throws straight up only.
-            if (GameController.gameMode < GameController.GameMode.TIME_LIMIT)
+            if (GameController.gameMode < GameController.GameMode.FREE_STYLE)
             {
                 GetComponent<Rigidbody2D>().AddForce(direction);
                 canRotate = true;
@@ -163,7 +163,7 @@ public class Bottle : MonoBehaviour {
     {
         if (canRotate)
         {
-            if (GameController.gameMode < GameController.GameMode.TIME_LIMIT)
+            if (GameController.gameMode < GameController.GameMode.FREE_STYLE)
             {
                 // The step table is indexed by quarter turns done so far, so it needs an entry for
                 // each of 0 to 3; the spin stops once 360 is reached.
@@ -210,7 +210,7 @@ public class Bottle : MonoBehaviour {
         bool isSuccess = false;
         string checkWord = "plane_right";
 
-        if(GameController.gameMode < GameController.GameMode.TIME_LIMIT)
+        if(GameController.gameMode < GameController.GameMode.FREE_STYLE)
         { 
             checkWord = "plane_right";
 
