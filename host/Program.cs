@@ -58,9 +58,9 @@ namespace Host
         /// <summary>Presses at one screen pixel, holds for that many milliseconds of wall-clock time with the frames going on, releases at the other.</summary>
         public static void Swipe(float x0, float y0, float x1, float y1, int ms)
         {
-            Stopwatch held = Stopwatch.StartNew();
             Input.Press(x0, y0);
             Player.Frame();
+            Stopwatch held = Stopwatch.StartNew();
             for (int i = ms / 20; i > 0; i--) Player.Frame();
             int rest = ms - (int)held.ElapsedMilliseconds;
             if (rest > 0) Thread.Sleep(rest);

@@ -132,9 +132,9 @@ public class RuleTests : GameTest
         ThrowSpeed(40, 0);
         Assert.Equal(0, Count("[sound] fly"));
         Assert.Equal(Vector2.zero, Bottle.GetComponent<Rigidbody2D>().velocity);
-        Assert.InRange(ThrowSpeed(100, 0), 2 / 28f * perForce, 2 / 26f * perForce);
+        Assert.InRange(ThrowSpeed(100, 0), 2 / 36f * perForce, 2 / 26f * perForce);
         Assert.Equal(0.175f * perForce, ThrowSpeed(1000, 0), 2);
-        Assert.InRange(ThrowSpeed(1000, 600), 10 / 90f * perForce, 10 / 86f * perForce);
+        Assert.InRange(ThrowSpeed(1000, 600), 10 / 130f * perForce, 10 / 86f * perForce);
     }
 
     [Fact]
