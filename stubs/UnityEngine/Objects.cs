@@ -20,7 +20,6 @@ namespace UnityEngine
             GameObject go = target as GameObject ?? ((Component)target).gameObject;
             go.transform.root.gameObject.keep = true;
         }
-        public override string ToString() { return name; }
     }
 
     public sealed class GameObject : Object

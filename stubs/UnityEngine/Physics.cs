@@ -17,9 +17,7 @@ namespace UnityEngine
         public void AddForce(Vector2 force) { this.force = this.force + force; }
     }
 
-    public class Collider2D : Behaviour { }
-
-    public class BoxCollider2D : Collider2D
+    public class BoxCollider2D : Behaviour
     {
         public Vector2 size = new Vector2(1, 1);
         internal Rect Box()

@@ -125,7 +125,6 @@ namespace UnityEngine
 
         public void AddClip(AnimationClip clip, string newName) { states[newName] = new AnimationState { clip = clip, wrapMode = clip.wrapMode }; }
         public AnimationState this[string name] { get { return states.TryGetValue(name, out AnimationState s) ? s : null; } }
-        public bool isPlaying { get { return states.Values.Any(s => s.playing); } }
 
         public bool Play(string animation)
         {
@@ -193,7 +192,6 @@ namespace UnityEngine
         readonly byte[] data;
         public string url { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
 
         public WWW(string url)
         {
@@ -212,7 +210,7 @@ namespace UnityEngine
             catch (Exception e) { error = e.Message; }
         }
 
-        public byte[] bytes { get { return data ?? new byte[0]; } }
+        byte[] bytes { get { return data ?? new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture
         {

@@ -285,9 +285,8 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
+    public sealed class Coroutine { }
 }
 
 namespace UnityEngine.SceneManagement
