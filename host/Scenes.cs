@@ -167,9 +167,7 @@ namespace Host
         {
             GameObject g = Label(name, canvas, name).gameObject;
             g.AddComponent<ResultAnimation>();
-            Animation a = g.AddComponent<Animation>();
-            a.clip = Clip(name, 1, WrapMode.Once, "disAble");
-            a.AddClip(a.clip, name);
+            PlaysWhenShown(g, Clip(name, 1, WrapMode.Once, "disAble"));
             g.SetActive(false);
             return g;
         }
@@ -181,10 +179,15 @@ namespace Host
             CountdownAnimationm count = g.AddComponent<CountdownAnimationm>();
             count.countdown = from;
             count.showGo = showGo;
-            Animation a = g.AddComponent<Animation>();
-            a.clip = Clip(name, 1, WrapMode.Loop, "countDown");
-            a.AddClip(a.clip, name);
+            PlaysWhenShown(g, Clip(name, 1, WrapMode.Loop, "countDown"));
             return g;
+        }
+
+        static void PlaysWhenShown(GameObject g, AnimationClip clip)
+        {
+            Animation a = g.AddComponent<Animation>();
+            a.clip = clip;
+            a.AddClip(clip, clip.name);
         }
 
         static AnimationClip Clip(string name, float length, WrapMode mode, string function)

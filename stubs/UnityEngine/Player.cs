@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly List<Routine> routines = new List<Routine>();
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly List<Call> delayed = new List<Call>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int building, frame;
         static bool inEndOfFrame;
         static double fixedTime;
@@ -94,13 +94,12 @@ namespace UnityEngine
         public static void Send(Component target, string message, params object[] args)
         {
             Type type = target.GetType();
-            string key = type.FullName + ":" + message;
-            if (!methods.TryGetValue(key, out MethodInfo m))
+            if (!methods.TryGetValue((type, message), out MethodInfo m))
             {
                 for (Type t = type; m == null && t != null && t != typeof(Component); t = t.BaseType)
                     m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                         .FirstOrDefault(x => x.Name == message && x.GetParameters().Length <= args.Length);
-                methods[key] = m;
+                methods[(type, message)] = m;
             }
             if (m == null) return;
             try { m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
