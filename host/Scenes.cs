@@ -127,9 +127,10 @@ namespace Host
             {
                 GameObject item = Tap(Ui("item" + i, content), c, "onBottleClick", i);
                 Transform panel = Ui("Panel", Ui("Panel", item.transform).transform).transform;
-                Ui("Image", panel, typeof(Image)).GetComponent<Image>().sprite = SpriteOf("locked" + i, 60, 150);
+                Ui("Image", panel, typeof(Image)).GetComponent<Image>().sprite = i == 0 ? Resources.Load<Sprite>(BottleChange.bottleSprites[0]) : SpriteOf("locked" + i, 60, 150);
                 foreach (string part in new[] { "select", "mask", "lock", "star" })
                     Ui(part, panel, typeof(Image)).GetComponent<Image>().sprite = SpriteOf(part, 60, 60);
+                if (i == 0) foreach (string part in new[] { "mask", "lock" }) panel.Find(part).gameObject.SetActive(false);
             }
             c.bottlePanel.SetActive(false);
 

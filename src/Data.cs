@@ -169,8 +169,8 @@ public class Data
 		if(url == null || url == string.Empty){
 			return;
 		}
-		// The string hash is used as the key. Two URLs with the same hash count as one.
-		string code = url.GetHashCode() + string.Empty;
+		// The string's stableHash is used as the key. Two URLs with the same hash count as one.
+		string code = stableHash(url) + string.Empty;
 		string promotioned = PlayerPrefs.GetString(PROMOTIONED, string.Empty);
 		if(promotioned == string.Empty)
 		{
@@ -189,7 +189,7 @@ public class Data
 			return true;
 		}
 
-		string code = url.GetHashCode() + string.Empty;
+		string code = stableHash(url) + string.Empty;
 		string promotioned = PlayerPrefs.GetString(PROMOTIONED, string.Empty);
 		string[] numIndex = promotioned.Split('.');
 		foreach(string _url in numIndex){
@@ -200,5 +200,20 @@ public class Data
 		}
 
 		return false;
+	}
+
+	/// <summary>
+	/// Hash of the string's characters (h = 31 * h + c), the same in every process and on every
+	/// machine, unlike string.GetHashCode.
+	/// </summary>
+	public static int stableHash(string text)
+	{
+		int hash = 0;
+		foreach(char c in text)
+		{
+			hash = unchecked(hash * 31 + c);
+		}
+
+		return hash;
 	}
 }

@@ -94,9 +94,9 @@ public class PromotionHttp : MonoBehaviour {
 				imgUrl = portrait? infos.backup.imageurls: infos.backup.imageurlh;
 			}
 
-			// The cache file is named after the string hash of the remote URL. This has to match
+			// The cache file is named after Data.stableHash of the remote URL. This has to match
 			// the name onImageFinish writes, which hashes request.url.
-			string path = Application.persistentDataPath + "/" + imgUrl.GetHashCode() + ".png";
+			string path = Application.persistentDataPath + "/" + Data.stableHash(imgUrl) + ".png";
 			if(File.Exists(path)){
 				imgUrl =  "file:///"+path;						
 			}
@@ -113,7 +113,7 @@ public class PromotionHttp : MonoBehaviour {
 	private void onImageFinish(WWW request){
 		try {
 			Texture2D texture = request.texture;
-			string path = Application.persistentDataPath + "/" + request.url.GetHashCode () + ".png";
+			string path = Application.persistentDataPath + "/" + Data.stableHash(request.url) + ".png";
 
 			if(!File.Exists(path)){
 				byte[] bytes= texture.EncodeToPNG();

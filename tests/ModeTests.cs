@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class ModeTests : GameTest
@@ -88,6 +89,8 @@ public class ModeTests : GameTest
         Assert.True(Shown("bottle_panel"));
         Transform items = Find("Content").transform;
         Assert.True(items.Find("item0/Panel/Panel/select").gameObject.activeSelf);
+        Assert.Equal("water_bottle", items.Find("item0/Panel/Panel/Image").GetComponent<Image>().sprite.name);
+        Assert.False(items.Find("item0/Panel/Panel/lock").gameObject.activeSelf || items.Find("item0/Panel/Panel/mask").gameObject.activeSelf);
         Assert.True(items.Find("item3/Panel/Panel/lock").gameObject.activeSelf);
         string clock = TextOf("time");
         Player.Run(2);

@@ -10,10 +10,10 @@ public class PromotionTests : GameTest
     string config;
 
     /// <summary>A config on this machine whose images are the promotion server stand-in's files.</summary>
-    void Serve()
+    void Serve(string images = null)
     {
-        string images = Path.GetFullPath(Path.Combine(System.AppContext.BaseDirectory, "../../../../stubs/promotion"));
-        string Entry(string name) => "{\"imageurls\":\"file://" + images + "/" + name + "_s.png\",\"imageurlh\":\"file://" + images + "/" + name + "_h.png\","
+        images ??= "file://" + Path.GetFullPath(Path.Combine(System.AppContext.BaseDirectory, "../../../../stubs/promotion"));
+        string Entry(string name) => "{\"imageurls\":\"" + images + "/" + name + "_s.png\",\"imageurlh\":\"" + images + "/" + name + "_h.png\","
             + "\"gpurl\":\"https://store.example/" + name + "\",\"iosurl\":\"\",\"androidpackagename\":\"com.example." + name + "\",\"iosid\":\"\"}";
         File.WriteAllText(data + "/crossads.json", "{\"orignal\":" + Entry("orignal") + ",\"backup\":" + Entry("backup") + "}");
         config = "file://" + data + "/crossads.json";
@@ -48,6 +48,18 @@ public class PromotionTests : GameTest
         Do("click close");
         Assert.True(closed);
         Assert.False(Shown("ImagePromotion(Clone)"));
+    }
+
+    [Fact]
+    public void ANewLaunchFindsTheImageAnEarlierLaunchCached()
+    {
+        Serve("https://promo.example");
+        File.Copy(Path.Combine(System.AppContext.BaseDirectory, "../../../../stubs/promotion/orignal_s.png"), data + "/303789748.png");
+        Launch();
+        Player.Run(0.1f);
+        Assert.Equal(1, Count("[www] GET file:///" + data + "/303789748.png"));
+        Assert.DoesNotContain(Player.Lines, l => l.Contains("promo.example"));
+        Assert.True(Find("ImagePromotion(Clone)").activeInHierarchy);
     }
 
     [Fact]

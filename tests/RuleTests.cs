@@ -41,6 +41,8 @@ public class RuleTests : GameTest
         Assert.True(Data.isPromotioned("https://store.example/a"));
         Assert.True(Data.isPromotioned("https://store.example/b"));
         Assert.False(Data.isPromotioned("https://store.example/c"));
+        PlayerPrefs.SetString("promotioned", "2012825984");
+        Assert.True(Data.isPromotioned("https://store.example/a"));
     }
 
     [Fact]
