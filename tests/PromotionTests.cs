@@ -8,11 +8,12 @@ using Xunit;
 public class PromotionTests : GameTest
 {
     string config;
+    static readonly string standIn = Path.GetFullPath(Path.Combine(System.AppContext.BaseDirectory, "../../../../stubs/promotion"));
 
     /// <summary>A config on this machine whose images are the promotion server stand-in's files.</summary>
     void Serve(string images = null)
     {
-        images ??= "file://" + Path.GetFullPath(Path.Combine(System.AppContext.BaseDirectory, "../../../../stubs/promotion"));
+        images ??= "file://" + standIn;
         string Entry(string name) => "{\"imageurls\":\"" + images + "/" + name + "_s.png\",\"imageurlh\":\"" + images + "/" + name + "_h.png\","
             + "\"gpurl\":\"https://store.example/" + name + "\",\"iosurl\":\"\",\"androidpackagename\":\"com.example." + name + "\",\"iosid\":\"\"}";
         File.WriteAllText(data + "/crossads.json", "{\"orignal\":" + Entry("orignal") + ",\"backup\":" + Entry("backup") + "}");
@@ -54,7 +55,7 @@ public class PromotionTests : GameTest
     public void ANewLaunchFindsTheImageAnEarlierLaunchCached()
     {
         Serve("https://promo.example");
-        File.Copy(Path.Combine(System.AppContext.BaseDirectory, "../../../../stubs/promotion/orignal_s.png"), data + "/303789748.png");
+        File.Copy(standIn + "/orignal_s.png", data + "/303789748.png");
         Launch();
         Player.Run(0.1f);
         Assert.Equal(1, Count("[www] GET file:///" + data + "/303789748.png"));
