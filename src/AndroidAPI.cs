@@ -13,10 +13,11 @@ public class AndroidAPI : MonoBehaviour {
     }
 
     public static string getPackageName() {
-        AndroidJavaClass jcPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject activity = jcPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        using (AndroidJavaClass jcPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject activity = jcPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
         // The result is read as a Java object, and toString turns it into a C# string.
-        AndroidJavaObject getPackageName = activity.Call<AndroidJavaObject>("getPackageName");
-        return getPackageName.Call<string>("toString");
+        using (AndroidJavaObject getPackageName = activity.Call<AndroidJavaObject>("getPackageName")) {
+            return getPackageName.Call<string>("toString");
+        }
     }
 }

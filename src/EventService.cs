@@ -15,9 +15,9 @@ public abstract class EventBase
             return;
         }
 
-        // A handler that subscribes or unsubscribes while this loop runs changes the list and
-        // makes the enumerator throw.
-        foreach(var action in _actions)
+        // The loop runs over a copy, so a handler may subscribe or unsubscribe while it runs; the
+        // change holds from the next Publish.
+        foreach(var action in _actions.ToArray())
         {
             action();
         }
@@ -74,7 +74,7 @@ public abstract class EventBaseArg<T> : EventBase
 			return;
 		}
 		
-		foreach(var action in _actions)
+		foreach(var action in _actions.ToArray())
 		{
 			action(payload);
 		}
@@ -112,7 +112,7 @@ public abstract class EventBaseArg<T> : EventBase
     {
         if(_actions == null)
         {
-            // When no typed handler was ever added, this return also skips clearing the base list.
+            base.Clear();
             return;
         }
 

@@ -40,7 +40,7 @@ public class ScreenCapture
         GameObject.Destroy(renderTexture);
         byte[] bytes = screenShot.EncodeToPNG();
         // Every call overwrites the same Screenshot.png.
-        string filename = Application.dataPath + "/Screenshot.png";
+        string filename = Application.persistentDataPath + "/Screenshot.png";
         System.IO.File.WriteAllBytes(filename, bytes);
         UnityEngine.Debug.Log(string.Format("截屏了一张照片: {0}", filename));
         return screenShot;

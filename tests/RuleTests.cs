@@ -79,11 +79,25 @@ public class RuleTests : GameTest
         Assert.Equal(1, plain);
         Assert.Equal(2, got.Count);
 
+        System.Action<string> typedOnce = null;
+        typedOnce = url => click.Unsubscribe(typedOnce);
+        click.Subscribe(typedOnce);
+        click.Subscribe(handler);
+        click.Publish("e");
+        click.Publish("f");
+        Assert.Equal(new[] { "a", "c", "e", "f" }, got);
+
         Messages.PROMOTION_CLOSE close = EventService.Instance.GetEvent<Messages.PROMOTION_CLOSE>();
+        System.Action once = null;
+        once = () => close.Unsubscribe(once);
+        close.Subscribe(once);
         close.Subscribe(count);
+        close.Publish();
+        close.Publish();
+        Assert.Equal(3, plain);
         EventService.Instance.ClearAll();
         close.Publish();
-        Assert.Equal(1, plain);
+        Assert.Equal(3, plain);
         Assert.NotSame(close, EventService.Instance.GetEvent<Messages.PROMOTION_CLOSE>());
     }
 
@@ -140,9 +154,10 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void CameraCaptureWritesTheRenderedCameraToTheDataPath()
+    public void CameraCaptureWritesTheRenderedCameraToTheWritableDataPath()
     {
         Play(GameController.GameMode.ENDLESS);
+        Application.dataPath = data + "/install";
         Camera camera = Camera.main;
         Texture2D shot = ScreenCapture.CaptureCamera(camera, new Rect(0, 0, 200, 100));
         Assert.Null(camera.targetTexture);

@@ -220,6 +220,8 @@ namespace UnityEngine
                 return new Texture2D(image.Width, image.Height, image.Data) { name = Path.GetFileNameWithoutExtension(url) };
             }
         }
+
+        public void Dispose() { }
     }
 
     public static class JsonUtility
