@@ -85,10 +85,10 @@ public class Controller : MonoBehaviour
             // initRightPlane because it sets bottleOnTop, which picks the right plane's rect.
             initRects();
 
-            genPlaneLeft = Instantiate(prefabPlane) as GameObject;
+            genPlaneLeft = Instantiate(prefabPlane);
             initLeftPlane();
 
-            genPlaneRight = Instantiate(prefabPlane) as GameObject;
+            genPlaneRight = Instantiate(prefabPlane);
             initRightPlane();
         }
         diamondCount = Data.getDiamond();
@@ -124,7 +124,7 @@ public class Controller : MonoBehaviour
 
     void initBottle()
     {
-        bottle = Instantiate(prefabBottle) as GameObject;
+        bottle = Instantiate(prefabBottle);
         int pos = Data.getCurBottle();
         SpriteUtil.changeSpriteTexture(bottle, bottleImages[pos], bottleScale[pos]);
         bottleCs = bottle.GetComponent<Bottle>();
@@ -430,7 +430,7 @@ public class Controller : MonoBehaviour
         }
         // The new plane goes in rect5/rect6, half a screen to the right of rect3/rect4, so after
         // the scroll it sits where the right plane did.
-        genPlaneAddition = Instantiate(prefabPlane) as GameObject;
+        genPlaneAddition = Instantiate(prefabPlane);
         genPlaneAddition.transform.localScale = new Vector3(getPlaneScaleX(currPlaneSize), 1, 1);
         Rect rect = Rect.zero;
         if(bottleOnTop)
