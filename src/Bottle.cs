@@ -117,9 +117,9 @@ public class Bottle : MonoBehaviour {
             float force = Vector2.Distance(Vector2.zero, direction);
             // The force is capped at length 0.175; for example a direction of length 0.35 is
             // halved.
-            if (force > 0.175f)
+            if (force > Constants.Value.BOTTLE_MAX_FORCE)
             {
-                direction *= 0.175f / force;
+                direction *= Constants.Value.BOTTLE_MAX_FORCE / force;
             }
 
             // Modes ordered before FREE_STYLE get the full throw and the scripted flip; FREE_STYLE

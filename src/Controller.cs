@@ -38,7 +38,7 @@ public class Controller : MonoBehaviour
     private GameObject genPlaneRight;
     private GameObject genPlaneAddition;
     private float planeOrgWidth;
-    private float currPlaneSize = 0.25f;
+    private float currPlaneSize = Constants.Value.PLANE_INIT_SIZE;
     private float scr;
     private float screenWidth;
     private float screenHeight;
@@ -323,10 +323,10 @@ public class Controller : MonoBehaviour
     /// </summary>
     public void continueInEndless()
     {
-        if(diamondCount >= 3)
+        if(diamondCount >= Constants.Value.ENDLESS_CONTINUE_PRICE)
         {
             sound.playClick();
-            diamondCount -= 3;
+            diamondCount -= Constants.Value.ENDLESS_CONTINUE_PRICE;
             Data.saveDiamond(diamondCount);
             diamond.text = diamondCount + "";
             resultPanel.SetActive(false);
@@ -424,9 +424,9 @@ public class Controller : MonoBehaviour
     /// </summary>
     private void startMove()
     {
-        if(GameController.gameMode == GameController.GameMode.TIME_LIMIT || currPlaneSize > 0.15f)
+        if(GameController.gameMode == GameController.GameMode.TIME_LIMIT || currPlaneSize > Constants.Value.PLANE_ENDLESS_MIN_SIZE)
         {
-            currPlaneSize -= 0.007f;
+            currPlaneSize -= Constants.Value.PLANE_DECREASE_STEP;
         }
         // The new plane goes in rect5/rect6, half a screen to the right of rect3/rect4, so after
         // the scroll it sits where the right plane did.
@@ -489,7 +489,7 @@ public class Controller : MonoBehaviour
 
     private void initLeftPlane()
     {
-        genPlaneLeft.transform.localScale = new Vector3(getPlaneScaleX(0.25f), 1, 1);
+        genPlaneLeft.transform.localScale = new Vector3(getPlaneScaleX(Constants.Value.PLANE_INIT_SIZE), 1, 1);
         Rect rect = Rect.zero;
         if (Random.Range(0, 2) == 0)
         {
@@ -507,7 +507,7 @@ public class Controller : MonoBehaviour
 
     private void initRightPlane()
     {
-        genPlaneRight.transform.localScale = new Vector3(getPlaneScaleX(0.25f), 1, 1);
+        genPlaneRight.transform.localScale = new Vector3(getPlaneScaleX(Constants.Value.PLANE_INIT_SIZE), 1, 1);
         Rect rect = Rect.zero;
         if(bottleOnTop)
         {
@@ -642,10 +642,10 @@ public class Controller : MonoBehaviour
             }
         }
 
-        if(diamondCount >= 200)
+        if(diamondCount >= Constants.Value.BOTTLE_PRICE)
         {
             StartCoroutine(AnimationExt.Play(diamond.gameObject.GetComponent<Animation>(), "deductDiamond", true,null));
-            diamondCount -= 200;
+            diamondCount -= Constants.Value.BOTTLE_PRICE;
             Data.saveDiamond(diamondCount);
             diamond.text = diamondCount+"";
             sound.playBuySuccess();

@@ -21,7 +21,7 @@ public class Move : MonoBehaviour {
 
 		if(canMove)
 		{
-			Vector3 p = new Vector3 (transform.position.x - 5*Time.deltaTime,  transform.position.y, transform.position.z);
+			Vector3 p = new Vector3 (transform.position.x - Constants.Value.MOVE_SPEED*Time.deltaTime,  transform.position.y, transform.position.z);
 
 			transform.position = p;
 

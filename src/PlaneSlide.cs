@@ -33,7 +33,7 @@ public class PlaneSlide : MonoBehaviour
             time += Time.deltaTime;
             // The swing size is half the free room, the right half-screen less the plane's width,
             // around where the plane first stood.
-            pos.x = initX + Mathf.Sin(time * (1 + slideCount * 0.1f)) * (slideMax - slideMin - planeHalfWidth * 2) / 2;
+            pos.x = initX + Mathf.Sin(time * (Constants.Value.PLANE_ENDLESS_SLIDE_INIT_SPEED + slideCount * Constants.Value.PLANE_ENDLESS_SLIDE_SPEED_INSCREASE)) * (slideMax - slideMin - planeHalfWidth * 2) / 2;
             transform.position = pos;
         }
     }
@@ -65,7 +65,7 @@ public class PlaneSlide : MonoBehaviour
         Vector2 left = Camera.main.ScreenToWorldPoint(Vector2.zero);
         float screenWidth = right.x - left.x;
         
-        if (planeHalfWidth*2 <= screenWidth*0.22f)
+        if (planeHalfWidth*2 <= screenWidth*Constants.Value.PLANE_ENDLESS_SIZE_TO_START_SLIDE)
         {
             if(upSpeed)
             {

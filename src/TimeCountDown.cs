@@ -16,7 +16,7 @@ public class TimeCountDown : MonoBehaviour {
 	void Start () {
         timer = Timer.createTimer("Timer");
         time = GetComponent<Text>();
-        setTime(90);
+        setTime(Constants.Value.TIME_LIMIT);
     }
 	
 	// Update is called once per frame
@@ -27,7 +27,7 @@ public class TimeCountDown : MonoBehaviour {
 
     public void begin()
     {
-        timer.startTiming(90,complete,onProgress, true, false, true);
+        timer.startTiming(Constants.Value.TIME_LIMIT,complete,onProgress, true, false, true);
     }
 
     private void complete()
@@ -38,7 +38,7 @@ public class TimeCountDown : MonoBehaviour {
     private void onProgress(float p)
     {
         // p is progress from 0 to 1; p = 0.5 shows 45 seconds left.
-        float s = 90 * (1-p);
+        float s = Constants.Value.TIME_LIMIT * (1-p);
         setTime(s);
         if(!countDownSended && s <= 10)
         {
